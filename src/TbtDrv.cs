@@ -167,11 +167,15 @@ namespace TBT_FW_Update
             UInt16 offset = 30;
 
 
-            TbtDrv.fw_upd_image_read_dword_API(&verDword, offset);
+            err = TbtDrv.fw_upd_image_read_dword_API(&verDword, offset);
 
-            // XOR flips only bit 26 and leaves the other 31 bits as read.
-            verDword ^= 0x04000000;
-            TbtDrv.fw_upd_image_write_dword_API(verDword, offset);
+            // XOR flips only bit 26 and leaves the other 31 bits as read. A failed read writes
+            // nothing, so the image is not overwritten with the unread zero.
+            if (err == 0)
+            {
+                verDword ^= 0x04000000;
+                TbtDrv.fw_upd_image_write_dword_API(verDword, offset);
+            }
 
             // Re-reads after the write so CertBit matches the image. This call also releases
             // software access.
