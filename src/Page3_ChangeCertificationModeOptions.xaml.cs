@@ -84,6 +84,8 @@ namespace TBT_FW_Update
 
         private void buttonContinue_TouchDown(object sender, System.Windows.Input.TouchEventArgs e)
         {
+            // Handled, so the tap is not promoted to a Click that toggles the bit back.
+            e.Handled = true;
             if (Toggle_flag == true)
             {
                 TbtDrv.Toggle_TBT_Cert();
