@@ -12,6 +12,7 @@ namespace TBT_FW_Update
     {
         const string certModeMsg_OnlyWinCertifiedDevices = "Configuration is set to only work with Thunderbolt devices that are \r\ncertified for use with the latest Windows operating systems.\r\n\r\nThis is the recommended option to ensure the best Thunderbolt\r\ndevice experience.\r\n\r\nIf you want to change the configuration, click Continue.";
         const string certModeMsg_AnyDevice = "Configuration is set to work with any Thunderbolt devices.\r\n\r\nA Thunderbolt device may not function properly or at all if used with an \r\noperating system for which the device has not been certified.\r\n\r\nIf you want to change the configuration, click Continue.";
+        const string certModeMsg_NoFirmwareAccess = "The Thunderbolt firmware could not be accessed, so its configuration cannot be read \r\nor changed.\r\n\r\nClick Cancel to reboot your computer and allow the Thunderbolt driver to reload and \r\nresume normal operation.";
         public Page2_CertificationStatus()
         {
             InitializeComponent();
@@ -50,6 +51,12 @@ namespace TBT_FW_Update
                     
             // Opens the library, connects and takes software access before the cert bit is read.
             Int32 tbt_state = TbtDrv.TBT_SWHW_Init();
+            // On a failure Continue stays hidden and disabled, and only Cancel is left.
+            if (tbt_state != 0)
+            {
+                this.textBoxMessage.Text = certModeMsg_NoFirmwareAccess;
+                return;
+            }
             // True means bit 26 of image dword 30 is set, shown as the any-device setting.
             if (TbtDrv.Update_TBT_Cert_status() == true)
             {

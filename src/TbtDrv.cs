@@ -53,17 +53,23 @@ namespace TBT_FW_Update
 
 
         /// <summary>
-        /// Each call overwrites err, so the result is the status of the last step only.
+        /// Stops at the first step that fails and returns its status, or 0 when all succeed.
         /// </summary>
         public static Int32 TBT_SWHW_Init()
         {
             UInt16 err = 0;
 
             err = fw_upd_init_lib_sw_API();
+            if (err != 0)
+                return err;
 
             err = fw_upd_connect_to_tbt_hw_API();
+            if (err != 0)
+                return err;
            
             err = fw_upd_acquire_tbt_sw_access_API();
+            if (err != 0)
+                return err;
 
             err = fw_upd_drive_lstx_low_API();
 
