@@ -93,7 +93,9 @@ namespace TBT_FW_Update
                 Cmd.Start();
                 Cmd.WaitForExit();
                 isDriverInstalled = true;
-                return Cmd.ExitCode;
+                Int32 exitCode = Cmd.ExitCode;
+                Cmd.Dispose();
+                return exitCode;
             }
             return 0xFF;
         }
@@ -121,7 +123,9 @@ namespace TBT_FW_Update
                 Cmd.Start();
                 Cmd.WaitForExit();
                 isDriverInstalled = false;
-                return Cmd.ExitCode;
+                Int32 exitCode = Cmd.ExitCode;
+                Cmd.Dispose();
+                return exitCode;
             }
             return 0xFF;
         }
