@@ -26,8 +26,8 @@ namespace TBT_FW_Update
             MessageBoxButton   msgboxbuttons   = MessageBoxButton.OK;
             MessageBoxImage    msgboximage     = MessageBoxImage.Warning;
             MessageBox.Show("No changes have been made to existing Thunderbolt firmware configuration, but in order to access the firmware, the Thunderbolt driver had to be unloaded.\n\nPlease click OK now to reboot your computer and allow the Thunderbolt driver to reload and resume normal operation.", "Caution", msgboxbuttons, msgboximage);
-            // Exit code 0 is used even though nothing was applied. No reboot is started here; the
-            // message only asks the user to reboot.
+            // Exit code 0 is used even though nothing was applied. The reboot comes from
+            // App.Application_Exit, as page 2 has already set the shutdown flag.
             App.Current.Shutdown( 0 );
         }
 
