@@ -28,9 +28,9 @@ namespace TBT_FW_Update
             new System.Management.ManagementObjectSearcher("SELECT * FROM Win32_BaseBoard");
             // With several baseboard rows the last one wins. With none, "123" stays and fails the
             // model check.
-            foreach (System.Management.ManagementObject share in searcher.Get())
+            foreach (System.Management.ManagementObject board in searcher.Get())
             {
-                ProductID = share["Product"].ToString();
+                ProductID = board["Product"].ToString();
             }
 
             string Message = "This utility can only be used in Windows 7 or Windows 8 64bits operating systems.";
