@@ -71,9 +71,7 @@ namespace TBT_FW_Update
         /// </summary>
         void PromptAndQuit(Int32 exitCode, String msg)
         {
-            System.Windows.MessageBoxButton button = MessageBoxButton.OK;
-            System.Windows.MessageBoxImage icon = MessageBoxImage.Hand;
-            System.Windows.MessageBox.Show(msg, "Caution", button, icon);
+            MessageBox.Show(msg, "Caution", MessageBoxButton.OK, MessageBoxImage.Hand);
         }
 
         private void Grid_Loaded(object sender, RoutedEventArgs e)

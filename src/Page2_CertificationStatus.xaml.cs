@@ -83,12 +83,10 @@ namespace TBT_FW_Update
         /// </summary>
         private void buttonCancel_Click(object sender, RoutedEventArgs e)
         {
-                        System.Windows.MessageBoxButton button = MessageBoxButton.OK;
-                        System.Windows.MessageBoxImage icon = MessageBoxImage.Exclamation;
-                        System.Windows.MessageBox.Show("No changes have been made to existing Thunderbolt firmware configuration, but " +
+            MessageBox.Show("No changes have been made to existing Thunderbolt firmware configuration, but " +
 "in order to access the firmware, the Thunderbolt driver had to be unloaded.\n\n" +
 "Please click OK now to "
-+"reboot your computer and allow the Thunderbolt driver to reload and resume normal operation.", "Caution", button, icon);
++"reboot your computer and allow the Thunderbolt driver to reload and resume normal operation.", "Caution", MessageBoxButton.OK, MessageBoxImage.Exclamation);
             // kill theprogram
             Application.Current.Shutdown(0);
         }
@@ -103,12 +101,10 @@ namespace TBT_FW_Update
 
         private void buttonCancel_TouchDown(object sender, System.Windows.Input.TouchEventArgs e)
         {
-            System.Windows.MessageBoxButton button = MessageBoxButton.OK;
-            System.Windows.MessageBoxImage icon = MessageBoxImage.Exclamation;
-            System.Windows.MessageBox.Show("No changes have been made to existing Thunderbolt firmware configuration, but " +
+            MessageBox.Show("No changes have been made to existing Thunderbolt firmware configuration, but " +
 "in order to access the firmware, the Thunderbolt driver had to be unloaded.\n\n" +
 "Please click OK now to "
-+ "reboot your computer and allow the Thunderbolt driver to reload and resume normal operation.", "Caution", button, icon);
++ "reboot your computer and allow the Thunderbolt driver to reload and resume normal operation.", "Caution", MessageBoxButton.OK, MessageBoxImage.Exclamation);
             // kill theprogram
             Application.Current.Shutdown(0);
         }

@@ -23,9 +23,7 @@ namespace TBT_FW_Update
 
         private void buttonCancel_Click(object sender, RoutedEventArgs e)
         {
-            MessageBoxButton   msgboxbuttons   = MessageBoxButton.OK;
-            MessageBoxImage    msgboximage     = MessageBoxImage.Warning;
-            MessageBox.Show("No changes have been made to existing Thunderbolt firmware configuration, but in order to access the firmware, the Thunderbolt driver had to be unloaded.\n\nPlease click OK now to reboot your computer and allow the Thunderbolt driver to reload and resume normal operation.", "Caution", msgboxbuttons, msgboximage);
+            MessageBox.Show("No changes have been made to existing Thunderbolt firmware configuration, but in order to access the firmware, the Thunderbolt driver had to be unloaded.\n\nPlease click OK now to reboot your computer and allow the Thunderbolt driver to reload and resume normal operation.", "Caution", MessageBoxButton.OK, MessageBoxImage.Warning);
             // Exit code 0 is used even though nothing was applied. The reboot comes from
             // App.Application_Exit, as page 2 has already set the shutdown flag.
             App.Current.Shutdown( 0 );
@@ -33,9 +31,7 @@ namespace TBT_FW_Update
 
         private void buttonCancel_TouchDown(object sender, System.Windows.Input.TouchEventArgs e)
         {
-            MessageBoxButton msgboxbuttons = MessageBoxButton.OK;
-            MessageBoxImage msgboximage = MessageBoxImage.Warning;
-            MessageBox.Show("No changes have been made to existing Thunderbolt firmware configuration, but in order to access the firmware, the Thunderbolt driver had to be unloaded.\n\nPlease click OK now to reboot your computer and allow the Thunderbolt driver to reload and resume normal operation.", "Caution", msgboxbuttons, msgboximage);
+            MessageBox.Show("No changes have been made to existing Thunderbolt firmware configuration, but in order to access the firmware, the Thunderbolt driver had to be unloaded.\n\nPlease click OK now to reboot your computer and allow the Thunderbolt driver to reload and resume normal operation.", "Caution", MessageBoxButton.OK, MessageBoxImage.Warning);
             App.Current.Shutdown(0);
         }
 
