@@ -145,16 +145,16 @@ namespace TBT_FW_Update
             
             err = TbtDrv.fw_upd_acquire_tbt_sw_access_API();
 
-            UInt32 verDword = 0;
+            UInt32 certDword = 0;
             UInt16 offset = 30;
 
             // get cert bit value
-            err = TbtDrv.fw_upd_image_read_dword_API(&verDword, offset);
+            err = TbtDrv.fw_upd_image_read_dword_API(&certDword, offset);
             if (err == 0)
             {
-                verDword = verDword & 0x04000000;
-                verDword = verDword >> 26;
-                if (verDword == 1)
+                certDword = certDword & 0x04000000;
+                certDword = certDword >> 26;
+                if (certDword == 1)
                 {
                     CertBit = true;
                 }
@@ -173,18 +173,18 @@ namespace TBT_FW_Update
             TbtDrv.fw_upd_acquire_tbt_sw_access_API();
 
             UInt16 err;
-            UInt32 verDword = 0;
+            UInt32 certDword = 0;
             UInt16 offset = 30;
 
 
-            err = TbtDrv.fw_upd_image_read_dword_API(&verDword, offset);
+            err = TbtDrv.fw_upd_image_read_dword_API(&certDword, offset);
 
             // XOR flips only bit 26 and leaves the other 31 bits as read. A failed read writes
             // nothing, so the image is not overwritten with the unread zero.
             if (err == 0)
             {
-                verDword ^= 0x04000000;
-                TbtDrv.fw_upd_image_write_dword_API(verDword, offset);
+                certDword ^= 0x04000000;
+                TbtDrv.fw_upd_image_write_dword_API(certDword, offset);
             }
 
             // Re-reads after the write so CertBit matches the image. This call also releases
