@@ -36,7 +36,7 @@ namespace TBT_FW_Update
             // carries on whether or not it matched.
             while (Retries > 0)
             {
-                DeviceID = PortIo.Read_PCI_Dword(5, 0, 0, 0); // read index 5, VID/DID register
+                DeviceID = PortIo.Read_PCI_Dword(5, 0, 0, 0); // bus 5, device 0, function 0, register 0: the vendor and device IDs
                 if (DeviceID == 0x15488086)
                     break;
                 Retries--;
@@ -87,7 +87,7 @@ namespace TBT_FW_Update
 "in order to access the firmware, the Thunderbolt driver had to be unloaded.\n\n" +
 "Please click OK now to "
 +"reboot your computer and allow the Thunderbolt driver to reload and resume normal operation.", "Caution", MessageBoxButton.OK, MessageBoxImage.Exclamation);
-            // kill theprogram
+            // quit the program
             Application.Current.Shutdown(0);
         }
 
@@ -105,7 +105,7 @@ namespace TBT_FW_Update
 "in order to access the firmware, the Thunderbolt driver had to be unloaded.\n\n" +
 "Please click OK now to "
 + "reboot your computer and allow the Thunderbolt driver to reload and resume normal operation.", "Caution", MessageBoxButton.OK, MessageBoxImage.Exclamation);
-            // kill theprogram
+            // quit the program
             Application.Current.Shutdown(0);
         }
 
